@@ -1,0 +1,10 @@
+using System;
+
+namespace jwDVRMStoMPEG
+{
+	public interface IFFmpegRunner
+	{
+		bool IsValid();
+		bool ConvertDVRMSToMPEG( string inputFile, string outputFile );
+	}
+}
