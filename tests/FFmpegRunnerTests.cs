@@ -55,6 +55,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void OutputLargerThanThePipeDoesNotHang()
+		{
+			// "-h full" writes about a megabyte to standard output.
+			System.Threading.Tasks.Task<bool> run = System.Threading.Tasks.Task.Run( () => new FFmpegRunner().ExecFFmpeg( "-h full" ) );
+			Assert.True( run.Wait( 60000 ) && run.Result );
+		}
+
+		[Fact]
 		public void MissingInputFileGivesFalse()
 		{
 			Assert.False( new FFmpegRunner().ConvertDVRMSToMPEG( Path.Combine( folder, "none.dvr-ms" ), Path.Combine( folder, "out.mpg" ) ) );

@@ -31,12 +31,14 @@ namespace PRILARIX.Programs.Utils
             // whether the program ran.
             try
             {
-                Process p = new Process();
-                p.StartInfo = new ProcessStartInfo(fileName, arguments);
-                if (Hiden) p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                p.Start();
-                // This blocks the calling thread until the started process exits.
-                if (waitForExit) p.WaitForExit();
+                using (Process p = new Process())
+                {
+                    p.StartInfo = new ProcessStartInfo(fileName, arguments);
+                    if (Hiden) p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                    p.Start();
+                    // This blocks the calling thread until the started process exits.
+                    if (waitForExit) p.WaitForExit();
+                }
             }
             catch (Exception exc)
             {

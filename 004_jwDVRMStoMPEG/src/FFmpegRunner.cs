@@ -51,12 +51,15 @@ namespace jwDVRMStoMPEG
 				{
 					try
 					{
+						// Both streams are read while the process runs, so a full pipe cannot block it.
+						System.Threading.Tasks.Task<string> errorTask = p.StandardError.ReadToEndAsync();
+						System.Threading.Tasks.Task<string> outputTask = p.StandardOutput.ReadToEndAsync();
 						log.Debug( "Waiting for process ending..." );
 						p.WaitForExit();
 						log.Debug( "Process ended. Exit code: " + p.ExitCode );
 
-						string error = p.StandardError.ReadToEnd();
-						string output = p.StandardOutput.ReadToEnd();
+						string error = errorTask.Result;
+						string output = outputTask.Result;
 						if ( !String.IsNullOrEmpty( error ) )
 						{
 							log.Error( "Standard error: " + error );
