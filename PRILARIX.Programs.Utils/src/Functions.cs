@@ -17,7 +17,7 @@ namespace PRILARIX.Programs.Utils
                 f = f / 1024;
                 return f.ToString("#,##0.# KB");
             }
-
+            else
             {
                 // For example, 1572864 bytes gives 1.5 MB.
                 f = f / 1024 / 1024;

@@ -23,7 +23,7 @@ namespace PRILARIX.Programs.Versions.Gui
       }
 
       public void SearchForNewVersion(string url, jwVersion currentVersion) {
-        var prms = new ThreadStartParams(url, currentVersion, OnNewVersionFound); ;
+        var prms = new ThreadStartParams(url, currentVersion, OnNewVersionFound);
         thread = new Thread(ThreadFunc);
         thread.Start(prms);
       }

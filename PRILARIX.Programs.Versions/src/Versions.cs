@@ -236,8 +236,7 @@ namespace PRILARIX.Programs.Versions
                 using (XmlReader read = XmlReader.Create(adresa))
                 {
                     XmlSerializer xml = new XmlSerializer(typeof(UpdateInfo));
-                    UpdateInfo info = (UpdateInfo)xml.Deserialize(read);
-                    return info;
+                    return (UpdateInfo)xml.Deserialize(read);
                 }
             }
             catch { return null; }
